@@ -1,0 +1,51 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class Dev_TrackPointsCreator : MonoBehaviour
+{
+    private float interval;
+
+    private float timer;
+
+    private int counter;
+
+    public Transform root;
+
+    public Dev_TrackPointsCreator()
+    {
+    }
+
+    public virtual void Start()
+    {
+        interval = 1f;
+        timer = Time.time;
+        counter = 0;
+        return;
+    }
+
+    public virtual void Update()
+    {
+        // Spawns one point per interval (1 s) while running.
+        if (!(Time.time <= timer))
+        {
+            GameObject trackPoint = new GameObject();
+            trackPoint.name = (string)RuntimeServices.op_Addition("TrackPoint", counter);
+            trackPoint.transform.parent = transform;
+            // Parented to this transform first to copy its pose, then re-parented to root keeping
+            // the world pose.
+            trackPoint.transform.localEulerAngles = Vector3.zero;
+            trackPoint.transform.localPosition = Vector3.zero;
+            trackPoint.transform.parent = root;
+            timer = Time.time + interval;
+            counter++;
+        }
+        return;
+    }
+
+    public virtual void Main()
+    {
+        return;
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class Fps : MonoBehaviour
+{
+    public float updateInterval;
+
+    private double lastInterval;
+
+    private int frames;
+
+    private float fps;
+
+    public Fps()
+    {
+        updateInterval = 0.5f;
+    }
+
+    public virtual void Start()
+    {
+        lastInterval = Time.realtimeSinceStartup;
+        frames = 0;
+        return;
+    }
+
+    public virtual void Update()
+    {
+        frames++;
+        float realtimeSinceStartup = Time.realtimeSinceStartup;
+        // Averages over at least updateInterval (0.5 s): 30 frames in 0.5 s gives 30 / 0.5 = 60.
+        if (!(realtimeSinceStartup <= lastInterval + updateInterval))
+        {
+            fps = (float)((double)frames / (realtimeSinceStartup - lastInterval));
+            frames = 0;
+            lastInterval = realtimeSinceStartup;
+        }
+        return;
+    }
+
+    public virtual void OnGUI()
+    {
+        // Reshown every OnGUI call, even though fps changes only once per interval.
+        guiText.text = (string)RuntimeServices.op_Addition("Fps: ", fps.ToString("f2"));
+        if (Application.systemLanguage == SystemLanguage.Russian)
+        {
+            // Replaces the counter text whenever the system language is Russian.
+            guiText.text = "ОЛОЛО ШЯЧЛО ШЯЧЛО ПОПЯЧТСА!!!1!!11адынадын";
+        }
+        return;
+    }
+
+    public virtual void Main()
+    {
+        return;
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ShadowOptimizer : MonoBehaviour
+{
+    private Projector projector;
+
+    public ShadowOptimizer()
+    {
+    }
+
+    public virtual void Start()
+    {
+        projector = (Projector)GetComponent(typeof(Projector));
+        return;
+    }
+
+    public virtual void Update()
+    {
+        // While the projector faces within 90 degrees of camera up, it is turned off if it also
+        // faces the camera; otherwise it is turned back on.
+        if (!(Vector3.Angle(transform.forward, Camera.main.transform.up) >= 90f))
+        {
+            if (!(Vector3.Angle(transform.forward * -1f, Camera.main.transform.forward) >= 90f) && projector.enabled)
+            {
+                projector.enabled = false;
+            }
+        }
+        else if (!projector.enabled)
+        {
+            projector.enabled = true;
+        }
+        return;
+    }
+
+    public virtual void Main()
+    {
+        return;
+    }
+}

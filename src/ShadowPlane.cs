@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ShadowPlane : MonoBehaviour
+{
+    /// <summary>
+    /// Shared by all shadow planes; TurnOn and TurnOff take effect on each plane's next Update.
+    /// </summary>
+    [NonSerialized]
+    public static bool visibleState;
+
+    private bool oldVisibleState;
+
+    public ShadowPlane()
+    {
+    }
+
+    public virtual void Start()
+    {
+        visibleState = Sys.IntToBool(Globals.graphics);
+        // Set to the opposite so the first Update always applies the renderer state.
+        oldVisibleState = !visibleState;
+        return;
+    }
+
+    public virtual void Update()
+    {
+        if (oldVisibleState != visibleState)
+        {
+            renderer.enabled = visibleState;
+            oldVisibleState = visibleState;
+        }
+        return;
+    }
+
+    public static void TurnOff()
+    {
+        visibleState = false;
+        return;
+    }
+
+    public static void TurnOn()
+    {
+        visibleState = true;
+        return;
+    }
+
+    public virtual void Main()
+    {
+        return;
+    }
+}
