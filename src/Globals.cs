@@ -77,6 +77,18 @@ public class Globals : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		data = (Data)GetComponent(typeof(Data));
+		timer = (Timer)FindObjectOfType(typeof(Timer));
+		track = (Track)FindObjectOfType(typeof(Track));
+		menu = (Menu)FindObjectOfType(typeof(Menu));
+		levelGen = (LevelGenerator)FindObjectOfType(typeof(LevelGenerator));
+		menuBG = (MenuBG)FindObjectOfType(typeof(MenuBG));
+		gameColors = (GameColors)FindObjectOfType(typeof(GameColors));
+		player = (Player)FindObjectOfType(typeof(Player));
+		soundtrack = (Soundtrack)FindObjectOfType(typeof(Soundtrack));
+		menuCamera = Camera.main;
+		mainAudioSource = audio;
+		musicTheme = soundtrack.audio;
 	}
 	
 	
