@@ -41,7 +41,9 @@ namespace UnityEngine
 			foreach (var c in coroutines.ToArray())
 			{
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) c.done = true;
-				if (!c.done && c.frame < frame && !(c.wait is Coroutine w && !w.done)) Step(c);
+				if (c.done || c.frame >= frame || c.wait is Coroutine w && !w.done) continue;
+				if (c.wait is WWW www) www.Wait();
+				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
 			foreach (var c in components.ToArray())
@@ -99,7 +101,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		// `yield return null` (or any value) resumes next frame; a WWW holds the loop until it is done; a Coroutine waits for it.
+		// `yield return null` (or any value) resumes next frame; a WWW resumes once done, the loop waiting for it then; a Coroutine waits for it.
 		static void Step(Coroutine c)
 		{
 			try
@@ -118,7 +120,6 @@ namespace UnityEngine
 			}
 			c.wait = c.routine.Current;
 			c.frame = frame;
-			if (c.wait is WWW www) www.Wait();
 		}
 
 		static void Kill(Object o)
