@@ -47,10 +47,9 @@ static class ScoreServer
                 int status = 200;
                 string body;
                 if (line.Length != 3) { status = 400; body = "bad request"; }
-                else if (line[0] != "GET") { status = 405; body = "method not allowed"; }
                 else body = Answer(line[1], host ?? "127.0.0.1:" + port, ref status);
                 byte[] content = Encoding.UTF8.GetBytes(body);
-                string reason = status == 200 ? "OK" : status == 404 ? "Not Found" : status == 405 ? "Method Not Allowed" : "Bad Request";
+                string reason = status == 200 ? "OK" : status == 404 ? "Not Found" : "Bad Request";
                 byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: "
                     + content.Length + "\r\nConnection: close\r\n\r\n");
                 net.Write(head, 0, head.Length);
@@ -83,8 +82,6 @@ static class ScoreServer
             case "/adduserstats.php":
                 int score;
                 if (name.Length == 0 || !int.TryParse(query.GetValueOrDefault("score"), out score)) { status = 400; return "false"; }
-                // '#' and line breaks would break the table's row format.
-                name = name.Replace('#', ' ').Replace('\r', ' ').Replace('\n', ' ');
                 lock (rows) rows.Add(new Row { Game = game, Name = name, Score = score, When = now });
                 return "true01";
             case "/showuserstats.php":
