@@ -53,7 +53,6 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float speed { get; set; } = 1;
 		public string name { get; internal set; }
-		public float length => clip.length;
 
 		internal AnimationState Copy() => (AnimationState)MemberwiseClone();
 	}
@@ -76,7 +75,6 @@ namespace UnityEngine
 			return Play(states.Find(s => s.clip == clip));
 		}
 
-		public bool Play(string animation) => Play(this[animation]);
 
 		// Stops the others; a state already playing goes on without rewinding.
 		bool Play(AnimationState state)

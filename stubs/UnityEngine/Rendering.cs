@@ -21,7 +21,6 @@ namespace UnityEngine
 		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public Vector2 mainTextureOffset { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => textures.GetValueOrDefault("_MainTex"); set => SetTexture("_MainTex", value); }
 
 		public void SetColor(string name, Color value) => colors[name] = value;
 		// A colour never set reads as white, the default of the usual shaders' colour properties.
