@@ -97,18 +97,14 @@ public class LevelGenerator : MonoBehaviour
 					
 					
 					if ((sequence != 3) && (sequence != 6))
-						obstacleType = blocks[Random.Range(0,3)];
+						obstacleType = blocks[Random.Range(0,4)];
 					else
 						obstacleType = blocks[Random.Range(0,2)];
-					
-					// This assignment always overrides the branch above, so obstacleType is drawn
-					// from 2, 5 or 7 regardless of sequence 3 or 6.
-					obstacleType = blocks[Random.Range(0,3)];
 				}
 				
 				// задержка
 				if (sequence == 2 || sequence == 5  || sequence == 8 || sequence == 11)
-					time = 10;
+					sequenceTimer = (int)(Time.time + 10);
 				
 				// The previous pattern material is kept before a new one is created, so holders of
 				// the old material keep a reference to it.

@@ -1493,7 +1493,7 @@ public class Menu : MonoBehaviour
 			// The hover offset is frozen at its start value so the ring slides out from where it
 			// was.
 			ringAnimOffset = startRingAnimOffset;
-			ringOffset = Vector2.Lerp(startRingAnimOffset, ringAnimOffset + new Vector2(200, 0), val);
+			ringOffset = Vector2.Lerp(Vector2.zero, new Vector2(200, 0), val);
 			socialOffset = Vector2.Lerp(Vector2.zero, new Vector2(0, 200), val);
 			logosOffset = Vector2.Lerp(Vector2.zero, new Vector2(200, 0), val);
 			mainScoreOffset = Vector2.Lerp(Vector2.zero, new Vector2(-200, 0), val);

@@ -400,10 +400,12 @@ public static IEnumerator ShareTwitter(){
 	} else {
 		image = hs_get.text; // this is the content as a string
 		if(image.Length == 0)
-			yield break;
-		else
 			image = "http://www.scores.example/img/socialscreenshots/deathpipe/DeathPipe_Promo_1.png";
 	}
+
+	string twitterUrl = "http://twitter.com/intent/tweet";
+
+	Application.OpenURL(twitterUrl + "?url=" + WWW.EscapeURL(image));
 }
 
 /*
@@ -467,12 +469,22 @@ public static void ChangeQuality(){
 		ShadowPlane.TurnOn();
 
 	} else  if(quality == 2){ //high
-		Globals.data.obstacleMaterials.triangle.shader = Globals.data.shaders.obstacleHigh;
-		Globals.data.obstacleMaterials.cube.shader = Globals.data.shaders.obstacleHigh;
+		Globals.data.qualityMaterials.tube.shader = Globals.data.shaders.tubeHigh;
+		Globals.data.qualityMaterials.triangle.shader = Globals.data.shaders.obstacleHigh;
+		Globals.data.qualityMaterials.cube.shader = Globals.data.shaders.obstacleHigh;
+
+		Cloud.TurnOn();
+		ShadowProjector.TurnOn();
+		ShadowPlane.TurnOn();
 
 	} else { //ultra
-		Globals.data.obstacleMaterials.triangle.shader = Globals.data.shaders.obstacleHigh;
-		Globals.data.obstacleMaterials.cube.shader = Globals.data.shaders.obstacleHigh;
+		Globals.data.qualityMaterials.tube.shader = Globals.data.shaders.tubeHigh;
+		Globals.data.qualityMaterials.triangle.shader = Globals.data.shaders.obstacleHigh;
+		Globals.data.qualityMaterials.cube.shader = Globals.data.shaders.obstacleHigh;
+
+		Cloud.TurnOn();
+		ShadowProjector.TurnOn();
+		ShadowPlane.TurnOn();
 	}
 }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -109,7 +110,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void Settings_LowGraphicsSwapsShaders_HidesCloudsAndShadows()
+	public void Settings_GraphicsSwapsShaders_ShowsOrHidesCloudsAndShadows()
 	{
 		var data = NewData();
 		data.qualityMaterials = new QualityMaterials { tube = new Material(), cube = new Material(), triangle = new Material() };
@@ -126,8 +127,10 @@ public class RuleTests
 		cloud.Start();
 		plane.Start();
 		shadow.Start();
-		foreach (var (graphics, tube, obstacle) in new[] { (1, data.shaders.tubeHigh, data.shaders.obstacleHigh), (0, data.shaders.tubeLow, data.shaders.obstacleLow), (1, data.shaders.tubeHigh, data.shaders.obstacleHigh) })
+		// Low (0) against normal (1), high (2) and ultra (3), each from low.
+		foreach (var graphics in new[] { 1, 0, 2, 0, 3, 0, 1 })
 		{
+			var (tube, obstacle) = graphics == 0 ? (data.shaders.tubeLow, data.shaders.obstacleLow) : (data.shaders.tubeHigh, data.shaders.obstacleHigh);
 			Globals.graphics = graphics;
 			Sys.ChangeQuality();
 			cloud.Update();
@@ -135,9 +138,31 @@ public class RuleTests
 			shadow.Update();
 			var q = data.qualityMaterials;
 			Assert.True(q.tube.shader == tube && q.cube.shader == obstacle && q.triangle.shader == obstacle);
-			bool on = graphics == 1; // cloud, shadow plane and shadow projector shown, or all hidden
+			bool on = graphics != 0; // cloud, shadow plane and shadow projector shown, or all hidden
 			Assert.Equal(new[] { on, on, on }, new[] { cloud.renderer.enabled, plane.renderer.enabled, projector.enabled });
 		}
+	}
+
+	[Fact]
+	public void ShareTwitter_OpensTheTweetWithTheServersImage()
+	{
+		using var server = new Game.Server();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port); // read by the first request
+		var stdout = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			var share = Sys.ShareTwitter();
+			while (share.MoveNext())
+				while (!((WWW)share.Current).isDone)
+					Thread.Sleep(10);
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+		Assert.Equal("OpenURL http://twitter.com/intent/tweet?url=http%3A%2F%2Fscores.example%2Fimg%2Fdeathpipe.png", output.ToString().Trim());
 	}
 
 	// The generator puts an obstacle 30 points ahead of the nearest, numbered by its point; an obstacle
