@@ -13,16 +13,11 @@ public class Dev_TrackPointsCreator : MonoBehaviour
 
     public Transform root;
 
-    public Dev_TrackPointsCreator()
-    {
-    }
-
     public virtual void Start()
     {
         interval = 1f;
         timer = Time.time;
         counter = 0;
-        return;
     }
 
     public virtual void Update()
@@ -41,11 +36,5 @@ public class Dev_TrackPointsCreator : MonoBehaviour
             timer = Time.time + interval;
             counter++;
         }
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

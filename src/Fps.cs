@@ -22,7 +22,6 @@ public class Fps : MonoBehaviour
     {
         lastInterval = Time.realtimeSinceStartup;
         frames = 0;
-        return;
     }
 
     public virtual void Update()
@@ -36,7 +35,6 @@ public class Fps : MonoBehaviour
             frames = 0;
             lastInterval = realtimeSinceStartup;
         }
-        return;
     }
 
     public virtual void OnGUI()
@@ -48,11 +46,5 @@ public class Fps : MonoBehaviour
             // Replaces the counter text whenever the system language is Russian.
             guiText.text = "ОЛОЛО ШЯЧЛО ШЯЧЛО ПОПЯЧТСА!!!1!!11адынадын";
         }
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

@@ -5,10 +5,6 @@ using UnityEngine;
 [Serializable]
 public class Initialization : MonoBehaviour
 {
-    public Initialization()
-    {
-    }
-
     public virtual void Awake()
     {
         Globals.defaultPlayerName = "Player";
@@ -127,21 +123,13 @@ public class Initialization : MonoBehaviour
                 Debug.LogWarning("HashTest False!!!!!!!!");
             }
         }
-        return;
     }
 
     public virtual void Start()
     {
-        return;
     }
 
     public virtual void Update()
     {
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

@@ -386,9 +386,4 @@ public class LevelGenerator : MonoBehaviour
 		
 		return angl;
 	}
-	
-	
-	public LevelGenerator ()
-	{
-	}
 }

@@ -22,13 +22,8 @@ public class MenuBG : MonoBehaviour
     /// </summary>
     public bool faded;
 
-    public MenuBG()
-    {
-    }
-
     public virtual void Start()
     {
-        return;
     }
 
     public virtual void Update()
@@ -38,7 +33,6 @@ public class MenuBG : MonoBehaviour
         {
             faded = true;
         }
-        return;
     }
 
     /// <summary>
@@ -54,7 +48,6 @@ public class MenuBG : MonoBehaviour
             StartCoroutine_Auto(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeOut());
             UnityRuntimeServices.Update(enumerator, child);
         }
-        return;
     }
 
     /// <summary>
@@ -70,11 +63,5 @@ public class MenuBG : MonoBehaviour
             StartCoroutine_Auto(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeIn());
             UnityRuntimeServices.Update(enumerator, child);
         }
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

@@ -15,10 +15,6 @@ public class MenuBgQuad : MonoBehaviour
 
     private Vector2 startPos;
 
-    public MenuBgQuad()
-    {
-    }
-
     public virtual void Start()
     {
         Globals.menuBG.visibleQuads++;
@@ -32,7 +28,6 @@ public class MenuBgQuad : MonoBehaviour
         oldGameState = Globals.gameState;
         // Saved so the fade coroutines can snap the quad back to its place.
         startPos = new Vector2(transform.position.x, transform.position.y);
-        return;
     }
 
     public virtual void Update()
@@ -44,7 +39,6 @@ public class MenuBgQuad : MonoBehaviour
             alpha = ((!(Mathf.Abs(transform.localPosition.y) >= 9.9f)) ? alphaPos + Mathf.Sin((Time.time + offset) * 1f) * 0.1f - 0.1f : alphaPos + Mathf.Sin((Time.time + offset) * 1f) * 0.1f - 0.1f);
             renderer.material.SetColor("_Color", new Color(0.067f, 0.067f, 0.067f, alpha));
         }
-        return;
     }
 
     public virtual IEnumerator MoveOut2()
@@ -125,10 +119,5 @@ public class MenuBgQuad : MonoBehaviour
             renderer.material.color = color3;
             yield return null;
         }
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

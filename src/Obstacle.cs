@@ -24,10 +24,6 @@ public class Obstacle : MonoBehaviour
 
     private Transform obstaclePivot;
 
-    public Obstacle()
-    {
-    }
-
     public virtual void Start()
     {
         soundFlag = false;
@@ -37,7 +33,6 @@ public class Obstacle : MonoBehaviour
         {
             part.material = material;
         }
-        return;
     }
 
     public virtual void Update()
@@ -101,7 +96,6 @@ public class Obstacle : MonoBehaviour
                 UnityEngine.Object.Destroy(gameObject);
             }
         }
-        return;
     }
 
     /// <summary>
@@ -115,10 +109,5 @@ public class Obstacle : MonoBehaviour
             yield return null;
         }
         UnityEngine.Object.Destroy(gameObject);
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

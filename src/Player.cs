@@ -8,13 +8,8 @@ public class Player : MonoBehaviour
 
     private Vector3 rotationBeforeCollision;
 
-    public Player()
-    {
-    }
-
     public virtual void Start()
     {
-        return;
     }
 
     public virtual void Update()
@@ -65,7 +60,6 @@ public class Player : MonoBehaviour
             Sys.SaveScore();
             print("GameOver");
         }
-        return;
     }
 
     public virtual void FixedUpdate()
@@ -73,7 +67,6 @@ public class Player : MonoBehaviour
         // Recorded every physics step before any collision response.
         positionBeforeCollision = transform.position;
         rotationBeforeCollision = transform.eulerAngles;
-        return;
     }
 
     public virtual void Explode()
@@ -83,11 +76,5 @@ public class Player : MonoBehaviour
         // Parented to the player at one unit forward, so the explosion follows the player.
         explosion.transform.localPosition = new Vector3(0f, 0f, 1f);
         explosion.transform.localEulerAngles = Vector3.zero;
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

@@ -6,14 +6,9 @@ public class ShadowOptimizer : MonoBehaviour
 {
     private Projector projector;
 
-    public ShadowOptimizer()
-    {
-    }
-
     public virtual void Start()
     {
         projector = (Projector)GetComponent(typeof(Projector));
-        return;
     }
 
     public virtual void Update()
@@ -31,11 +26,5 @@ public class ShadowOptimizer : MonoBehaviour
         {
             projector.enabled = true;
         }
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

@@ -12,16 +12,11 @@ public class ShadowPlane : MonoBehaviour
 
     private bool oldVisibleState;
 
-    public ShadowPlane()
-    {
-    }
-
     public virtual void Start()
     {
         visibleState = Sys.IntToBool(Globals.graphics);
         // Set to the opposite so the first Update always applies the renderer state.
         oldVisibleState = !visibleState;
-        return;
     }
 
     public virtual void Update()
@@ -31,23 +26,15 @@ public class ShadowPlane : MonoBehaviour
             renderer.enabled = visibleState;
             oldVisibleState = visibleState;
         }
-        return;
     }
 
     public static void TurnOff()
     {
         visibleState = false;
-        return;
     }
 
     public static void TurnOn()
     {
         visibleState = true;
-        return;
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

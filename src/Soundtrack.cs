@@ -7,19 +7,13 @@ public class Soundtrack : MonoBehaviour
 {
     private float volume;
 
-    public Soundtrack()
-    {
-    }
-
     public virtual void Start()
     {
         volume = audio.volume;
-        return;
     }
 
     public virtual void Update()
     {
-        return;
     }
 
     /// <summary>
@@ -53,10 +47,5 @@ public class Soundtrack : MonoBehaviour
         {
             audio.Pause();
         }
-    }
-
-    public virtual void Main()
-    {
-        return;
     }
 }

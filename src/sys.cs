@@ -1,14 +1,10 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Sys : MonoBehaviour{
 /* start left public functions */
-	public Sys(){}
-
 	public virtual void Start(){}
 
 	public virtual void Update(){}

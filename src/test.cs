@@ -1,16 +1,12 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Test : MonoBehaviour{
 	public GameObject cam;
 	public GameObject projector;
 	public Transform t;
-
-	public Test(){}
 
 	public virtual void Start(){}
 

@@ -1,8 +1,6 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Timer : MonoBehaviour{
@@ -21,8 +19,6 @@ public class Timer : MonoBehaviour{
 	private Color tmScoreCloneColor;
 
 	private bool hided;
-
-	public Timer(){}
 
 	public virtual void Start(){
 		tmColor = Sys.RGBA(255,255,255,200);
@@ -83,8 +79,6 @@ public class Timer : MonoBehaviour{
 		}
 		
 		hided = true;
-
-		yield break;
 	}
 
 	public virtual IEnumerator Show(float time){
@@ -113,8 +107,6 @@ public class Timer : MonoBehaviour{
 
 			yield return null;
 		}
-
-		yield break;
 	}
 
 	public virtual void ClearScoreStrings(){

@@ -1,8 +1,6 @@
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Track : MonoBehaviour{
@@ -50,8 +48,6 @@ public class Track : MonoBehaviour{
 
 			yield return null;
 		}
-
-		yield break;
 	}
 
 	public virtual void Clear(){
@@ -145,7 +141,5 @@ public class Track : MonoBehaviour{
 		}
 
 		Globals.lightColor = col;
-
-		yield break;
 	}
 }
