@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -26,7 +25,7 @@ public class Dev_TrackPointsCreator : MonoBehaviour
         if (!(Time.time <= timer))
         {
             GameObject trackPoint = new GameObject();
-            trackPoint.name = (string)RuntimeServices.op_Addition("TrackPoint", counter);
+            trackPoint.name = "TrackPoint" + counter;
             trackPoint.transform.parent = transform;
             // Parented to this transform first to copy its pose, then re-parented to root keeping
             // the world pose.

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -40,7 +39,7 @@ public class Fps : MonoBehaviour
     public virtual void OnGUI()
     {
         // Reshown every OnGUI call, even though fps changes only once per interval.
-        guiText.text = (string)RuntimeServices.op_Addition("Fps: ", fps.ToString("f2"));
+        guiText.text = "Fps: " + fps.ToString("f2");
         if (Application.systemLanguage == SystemLanguage.Russian)
         {
             // Replaces the counter text whenever the system language is Russian.

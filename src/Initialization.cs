@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -24,7 +23,7 @@ public class Initialization : MonoBehaviour
             PlayerPrefs.SetInt("NameChanged", 0);
             // Hash of launch counter, best score, last sent score and name joined, plus a fixed
             // suffix: "1", "0", "0", "Player" give "100Player".
-            PlayerPrefs.SetString("SystemHash", MD5.MD5Sum(RuntimeServices.op_Addition("100Player", "REG_SECRET_PLACEHOLDER")));
+            PlayerPrefs.SetString("SystemHash", MD5.MD5Sum("100Player" + "REG_SECRET_PLACEHOLDER"));
             PlayerPrefs.SetInt("SettingsControlType", Globals.defaultControlType);
             PlayerPrefs.SetFloat("SettingsSensivity", Globals.defaultSensivity);
             PlayerPrefs.SetInt("SettingsSound", Globals.defaultSound);
@@ -95,14 +94,14 @@ public class Initialization : MonoBehaviour
             string hashText = Globals.regHash.ToString();
             // The hash must match the stored fields in the same order as when written: counter,
             // best, last sent, name.
-            if (MD5.MD5Sum(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(counterText, bestScoreText), lastSendedText), nameText), "REG_SECRET_PLACEHOLDER")).Equals(hashText))
+            if (MD5.MD5Sum(counterText + bestScoreText + lastSendedText + nameText + "REG_SECRET_PLACEHOLDER").Equals(hashText))
             {
                 print("HashTest True");
                 // The counter is bumped and the hash rebuilt together so the next launch still
                 // matches.
                 Globals.launchCounter++;
                 PlayerPrefs.SetInt("SystemCounter", Globals.launchCounter);
-                PlayerPrefs.SetString("SystemHash", MD5.MD5Sum(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Globals.launchCounter.ToString(), bestScoreText), lastSendedText), nameText), "REG_SECRET_PLACEHOLDER")));
+                PlayerPrefs.SetString("SystemHash", MD5.MD5Sum(Globals.launchCounter.ToString() + bestScoreText + lastSendedText + nameText + "REG_SECRET_PLACEHOLDER"));
             }
             else
             {
@@ -119,7 +118,7 @@ public class Initialization : MonoBehaviour
                 Globals.playerName = Globals.defaultPlayerName;
                 Globals.nameChanged = 0;
                 // Same fixed-string hash as first run, matching the values just reset.
-                PlayerPrefs.SetString("SystemHash", MD5.MD5Sum(RuntimeServices.op_Addition("100Player", "REG_SECRET_PLACEHOLDER")));
+                PlayerPrefs.SetString("SystemHash", MD5.MD5Sum("100Player" + "REG_SECRET_PLACEHOLDER"));
                 Debug.LogWarning("HashTest False!!!!!!!!");
             }
         }

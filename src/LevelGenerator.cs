@@ -322,7 +322,7 @@ public class LevelGenerator : MonoBehaviour
 		sequenceTimer = (int)Time.time;
 		sequence = 1;
 		
-		StartCoroutine_Auto (CreateStartSequence());
+		StartCoroutine (CreateStartSequence());
 	}
 	
 	/// <summary>

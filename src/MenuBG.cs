@@ -1,8 +1,5 @@
 using System;
-using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Root of the menu backdrop; each child is expected to carry a MenuBgQuad, which counts itself in
@@ -36,17 +33,13 @@ public class MenuBG : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts one fade coroutine per direct child; a child without MenuBgQuad throws on the cast.
+    /// Starts one fade coroutine per direct child; a child without MenuBgQuad throws.
     /// </summary>
     public virtual void FadeOut()
     {
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
-        while (enumerator.MoveNext())
+        foreach (Transform child in transform)
         {
-            object current = enumerator.Current;
-            Transform child = (Transform)(!(current is Transform) ? RuntimeServices.Coerce(current, typeof(Transform)) : current);
-            StartCoroutine_Auto(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeOut());
-            UnityRuntimeServices.Update(enumerator, child);
+            StartCoroutine(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeOut());
         }
     }
 
@@ -55,13 +48,9 @@ public class MenuBG : MonoBehaviour
     /// </summary>
     public virtual void FadeIn()
     {
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform);
-        while (enumerator.MoveNext())
+        foreach (Transform child in transform)
         {
-            object current = enumerator.Current;
-            Transform child = (Transform)(!(current is Transform) ? RuntimeServices.Coerce(current, typeof(Transform)) : current);
-            StartCoroutine_Auto(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeIn());
-            UnityRuntimeServices.Update(enumerator, child);
+            StartCoroutine(((MenuBgQuad)child.GetComponent(typeof(MenuBgQuad))).FadeIn());
         }
     }
 }

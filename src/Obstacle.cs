@@ -89,7 +89,7 @@ public class Obstacle : MonoBehaviour
             if (soundFlag)
             {
                 // Waits for the clip to end so destroying the object does not cut the sound short.
-                StartCoroutine_Auto(DestroyAfterSound());
+                StartCoroutine(DestroyAfterSound());
             }
             else
             {

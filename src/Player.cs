@@ -22,8 +22,8 @@ public class Player : MonoBehaviour
         if (Physics.Raycast(ray, 1.8f) && Globals.gameState == State.game)
         {
             Globals.gameState = State.menu;
-            StartCoroutine_Auto(Globals.menu.MenuEnabled(true, 0f));
-            StartCoroutine_Auto(Globals.menu.GameMenuEnabled(false, 0f));
+            StartCoroutine(Globals.menu.MenuEnabled(true, 0f));
+            StartCoroutine(Globals.menu.GameMenuEnabled(false, 0f));
             if (Time.timeScale == 0f)
             {
                 Debug.Log("TimeScale was a zero");
@@ -42,10 +42,10 @@ public class Player : MonoBehaviour
             // run.
             Globals.gameColors.nextChangeDistance = 10000;
             Globals.gameColors.nextColorPoint = 0;
-            StartCoroutine_Auto(Globals.timer.Hide(0.1f));
+            StartCoroutine(Globals.timer.Hide(0.1f));
             Explode();
-            StartCoroutine_Auto(Globals.menu.ShowMain(4f, 0f));
-            StartCoroutine_Auto(Globals.menu.GradientFade(1f, 4f, 0f));
+            StartCoroutine(Globals.menu.ShowMain(4f, 0f));
+            StartCoroutine(Globals.menu.GradientFade(1f, 4f, 0f));
             if (Globals.sound != 0)
             {
                 Globals.mainAudioSource.clip = Globals.data.sound.crash;

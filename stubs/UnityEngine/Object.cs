@@ -180,7 +180,6 @@ namespace UnityEngine
 
 		// Runs the routine at once up to its first yield; the player loop resumes it.
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
 
 		public void StopAllCoroutines()
 		{
