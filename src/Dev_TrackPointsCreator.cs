@@ -22,7 +22,7 @@ public class Dev_TrackPointsCreator : MonoBehaviour
     public virtual void Update()
     {
         // Spawns one point per interval (1 s) while running.
-        if (!(Time.time <= timer))
+        if (Time.time > timer)
         {
             GameObject trackPoint = new GameObject();
             trackPoint.name = "TrackPoint" + counter;

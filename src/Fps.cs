@@ -28,9 +28,9 @@ public class Fps : MonoBehaviour
         frames++;
         float realtimeSinceStartup = Time.realtimeSinceStartup;
         // Averages over at least updateInterval (0.5 s): 30 frames in 0.5 s gives 30 / 0.5 = 60.
-        if (!(realtimeSinceStartup <= lastInterval + updateInterval))
+        if (realtimeSinceStartup > lastInterval + updateInterval)
         {
-            fps = (float)((double)frames / (realtimeSinceStartup - lastInterval));
+            fps = (float)(frames / (realtimeSinceStartup - lastInterval));
             frames = 0;
             lastInterval = realtimeSinceStartup;
         }

@@ -26,7 +26,7 @@ public class LevelGenerator : MonoBehaviour
 	}
 	
 	public virtual void  Update (){
-		if (Globals.gameState == 1)
+		if (Globals.gameState == State.game)
 		{
 			// Задаем таймер для последовательностей с задержкой
 			if (Time.time > sequenceTimer)
@@ -298,7 +298,7 @@ public class LevelGenerator : MonoBehaviour
 				if (currentPoint < 0)
 					currentPoint += 165;
 				
-				UnityEngine.Material mat = Globals.data.lightMaterials.sequenceMaterial;
+				Material mat = Globals.data.lightMaterials.sequenceMaterial;
 				
 				float angle = Sys.StepAngle(Random.Range(0f, 360f), 25);
 				

@@ -36,7 +36,7 @@ public class MenuBgQuad : MonoBehaviour
         {
             // Both branches give the same value: base alpha plus a sine swing of 0.1, lowered by
             // 0.1, so it spans alphaPos - 0.2 to alphaPos.
-            alpha = ((!(Mathf.Abs(transform.localPosition.y) >= 9.9f)) ? alphaPos + Mathf.Sin((Time.time + offset) * 1f) * 0.1f - 0.1f : alphaPos + Mathf.Sin((Time.time + offset) * 1f) * 0.1f - 0.1f);
+            alpha = Mathf.Abs(transform.localPosition.y) < 9.9f ? alphaPos + Mathf.Sin(Time.time + offset) * 0.1f - 0.1f : alphaPos + Mathf.Sin(Time.time + offset) * 0.1f - 0.1f;
             renderer.material.SetColor("_Color", new Color(0.067f, 0.067f, 0.067f, alpha));
         }
     }
@@ -45,7 +45,7 @@ public class MenuBgQuad : MonoBehaviour
     {
         // Slides out sideways to x = ±30 on the side the quad already sits, keeping its row.
         Vector2 endPos = new Vector2(Mathf.Sign(startPos.x) * 30f, startPos.y);
-        Vector2 curPos = default(Vector2);
+        Vector2 curPos = Vector2.zero;
         // Rows further from the centre start later: y = 12 adds 0.5 to the elapsed time used
         // below.
         float delay = Mathf.Abs(transform.localPosition.y) / 24f;
@@ -57,10 +57,8 @@ public class MenuBgQuad : MonoBehaviour
             curPos = Vector2.Lerp(startPos, endPos, (Time.time - startTime - 0.4375f + delay) * 5f);
             Vector3 position = transform.position;
             position.x = curPos.x;
+            position.y = curPos.y;
             transform.position = position;
-            Vector3 position2 = transform.position;
-            position2.y = curPos.y;
-            transform.position = position2;
             yield return null;
         }
     }
@@ -69,10 +67,8 @@ public class MenuBgQuad : MonoBehaviour
     {
         Vector3 position = transform.position;
         position.x = startPos.x;
+        position.y = startPos.y;
         transform.position = position;
-        Vector3 position2 = transform.position;
-        position2.y = startPos.y;
-        transform.position = position2;
         // Fades from the current opacity, wherever the pulse left it.
         float oldAlpha = renderer.material.color.a;
         float lAlpha = 1f;
@@ -98,10 +94,8 @@ public class MenuBgQuad : MonoBehaviour
     {
         Vector3 position = transform.position;
         position.x = startPos.x;
+        position.y = startPos.y;
         transform.position = position;
-        Vector3 position2 = transform.position;
-        position2.y = startPos.y;
-        transform.position = position2;
         Color color = renderer.material.color;
         color.a = 0f;
         renderer.material.color = color;
@@ -114,9 +108,9 @@ public class MenuBgQuad : MonoBehaviour
             // Same 0.2 s ramp and stagger as FadeOut, rising to the pulse alpha last set by
             // Update.
             lAlpha = Mathf.Lerp(0f, alpha, (Time.time - startTime - 0.4375f + delay) * 5f);
-            Color color3 = renderer.material.color;
-            color3.a = lAlpha;
-            renderer.material.color = color3;
+            color = renderer.material.color;
+            color.a = lAlpha;
+            renderer.material.color = color;
             yield return null;
         }
     }

@@ -39,11 +39,10 @@ public class Obstacle : MonoBehaviour
     {
         // Sound is checked only once the camera pivot is within 4 units, and plays at most once
         // per obstacle.
-        if (!soundFlag && !(Vector3.Distance(cameraPivot.position, obstaclePivot.position) >= 4f))
+        if (!soundFlag && Vector3.Distance(cameraPivot.position, obstaclePivot.position) < 4f)
         {
             float minDistance = float.PositiveInfinity;
-            Transform[] points = soundPoints;
-            foreach (Transform point in points)
+            foreach (Transform point in soundPoints)
             {
                 float playerRadius = Globals.player.transform.localPosition.magnitude;
                 // Player and sound points are compared in 2D on the track cross-section, placed by
@@ -52,16 +51,16 @@ public class Obstacle : MonoBehaviour
                 float pointRadius = point.localPosition.magnitude;
                 // Signed angle of the point from up, added to the obstacle's own z rotation so
                 // spinning obstacles are tracked.
-                Vector2 soundPoint = Sys.AngleToVector2(transform.localEulerAngles.z + Vector2.Angle(point.localPosition, Vector2.up) * Mathf.Sign(0f - point.localPosition.x)) * pointRadius;
+                Vector2 soundPoint = Sys.AngleToVector2(transform.localEulerAngles.z + Vector2.Angle(point.localPosition, Vector2.up) * Mathf.Sign(-point.localPosition.x)) * pointRadius;
                 float distance = Vector2.Distance(playerPoint, soundPoint);
-                if (!(distance >= minDistance))
+                if (distance < minDistance)
                 {
                     minDistance = distance;
                 }
             }
             // Volume falls linearly with the nearest distance: 0 gives 1, 1.15 gives 0.5, 2.3 or
             // more gives 0.
-            float volume = (!(minDistance >= 2.3f)) ? Mathf.Lerp(1f, 0f, minDistance / 2.3f) : 0f;
+            float volume = minDistance < 2.3f ? Mathf.Lerp(1f, 0f, minDistance / 2.3f) : 0f;
             // With sound off, soundFlag stays false, so this block repeats every frame while in
             // range.
             if (Globals.sound != 0)

@@ -17,7 +17,7 @@ public class Player : MonoBehaviour
         // Casts from the screen centre, pulled back 1 unit along the view, for 1.8 units; any hit
         // while playing is a crash.
         Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2f, Screen.height / 2f));
-        ray.origin = ray.origin - Camera.main.transform.forward.normalized * 1f;
+        ray.origin = ray.origin - Camera.main.transform.forward.normalized;
         // The state check makes this run once per crash, since the state switches to menu at once.
         if (Physics.Raycast(ray, 1.8f) && Globals.gameState == State.game)
         {

@@ -15,9 +15,9 @@ public class ShadowOptimizer : MonoBehaviour
     {
         // While the projector faces within 90 degrees of camera up, it is turned off if it also
         // faces the camera; otherwise it is turned back on.
-        if (!(Vector3.Angle(transform.forward, Camera.main.transform.up) >= 90f))
+        if (Vector3.Angle(transform.forward, Camera.main.transform.up) < 90f)
         {
-            if (!(Vector3.Angle(transform.forward * -1f, Camera.main.transform.forward) >= 90f) && projector.enabled)
+            if (Vector3.Angle(-transform.forward, Camera.main.transform.forward) < 90f && projector.enabled)
             {
                 projector.enabled = false;
             }

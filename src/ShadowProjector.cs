@@ -16,7 +16,7 @@ public class ShadowProjector : MonoBehaviour
 
     public virtual void Start()
     {
-        projector = (Projector) GetComponent(typeof(Projector));
+        projector = (Projector)GetComponent(typeof(Projector));
         visibleState = Sys.IntToBool(Globals.graphics);
         // Inverting forces the first in-range Update to apply visibleState, since the two differ
         // until then.
@@ -28,7 +28,7 @@ public class ShadowProjector : MonoBehaviour
     {
         // The projector is only synced within 30 units of the player; farther away it keeps its
         // last state, even after TurnOff or TurnOn.
-        if (!(Vector3.Distance(transform.position, Globals.player.transform.position) >= 30f) && (oldVisibleState != visibleState))
+        if (Vector3.Distance(transform.position, Globals.player.transform.position) < 30f && oldVisibleState != visibleState)
         {
             projector.enabled = visibleState;
             oldVisibleState = visibleState;

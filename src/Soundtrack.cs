@@ -37,7 +37,7 @@ public class Soundtrack : MonoBehaviour
             {
                 flag = true;
             }
-            fade = ((!state) ? Mathf.Lerp(0f, 1f, t) : Mathf.Lerp(1f, 0f, t));
+            fade = state ? Mathf.Lerp(1f, 0f, t) : Mathf.Lerp(0f, 1f, t);
             audio.pitch = fade;
             yield return null;
         }

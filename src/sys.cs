@@ -45,7 +45,7 @@ Return:Vector2
 */
 public static Vector2 AngleToVector2(float angle){
 	Vector2 v;
-	v = new Vector2(Mathf.Sin(angle*0.0174532925f), Mathf.Cos(angle*0.0174532925f));
+	v = new Vector2(Mathf.Sin(angle*Mathf.Deg2Rad), Mathf.Cos(angle*Mathf.Deg2Rad));
 
 	return v;
 }

@@ -37,7 +37,7 @@ public class Timer : MonoBehaviour{
 	}
 
 	public virtual void Update(){
-		if(Globals.gameState == 1 && !(hided)){
+		if(Globals.gameState == State.game && !hided){
 			Globals.score = (int)((Time.time - startTime)*1000);
 
 			string s = Sys.NormalizeTextScore(Globals.score.ToString());
@@ -58,7 +58,7 @@ public class Timer : MonoBehaviour{
 
 		if(hided) flag = true;
 
-		while(!(flag)){
+		while(!flag){
 			float val = (Time.realtimeSinceStartup - timer)/time;
 
 			if(!(val < 1)) flag = true;
@@ -85,11 +85,11 @@ public class Timer : MonoBehaviour{
 		bool flag = false;
 		float timer = Time.realtimeSinceStartup;
 
-		if(!(hided)) flag = true;
+		if(!hided) flag = true;
 
 		hided = false;
 
-		while(!(flag)){
+		while(!flag){
 			float val = (Time.realtimeSinceStartup - timer)/time;
 			if(!(val < 1)) flag = true;
 

@@ -38,7 +38,7 @@ public class Track : MonoBehaviour{
 			animation["MotorAnim"].speed = animSpeed;
 		}
 
-		while(!(flag)){
+		while(!flag){
 			float val = (Time.realtimeSinceStartup - timer)/time;
 
 			if(Mathf.Lerp(0, 1, val) == 1) flag = true;
@@ -54,7 +54,7 @@ public class Track : MonoBehaviour{
 		foreach(Transform container in points)
 			if(container.childCount > 0)
 				foreach(Transform child in container){
-					GameObject.Destroy((child).gameObject);
+					GameObject.Destroy(child.gameObject);
 				}
 	}
 
@@ -119,7 +119,7 @@ public class Track : MonoBehaviour{
 			break;
 		}
 
-		while(!(flag)){
+		while(!flag){
 			float val = (Time.realtimeSinceStartup - timer)/time;
 			Color newCol = Color.Lerp(Globals.lightColor, col, val);
 

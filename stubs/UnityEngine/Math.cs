@@ -186,6 +186,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Deg2Rad = (float)(Math.PI / 180);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
 		public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
