@@ -158,7 +158,7 @@ public class Menu : MonoBehaviour
 		var center_x = Screen.width / 2f;
 		var center_y = Screen.height / 2f;
 		// Full-width strip 3 design pixels high, used for the thin horizontal divider lines.
-		var r = new Vector2(Screen.width, 3 * k);
+		var lineSize = new Vector2(Screen.width, 3 * k);
 		
 		// The GUI matrix is saved so it can be restored after the ring buttons are drawn rotated.
 		var matrix = GUI.matrix;
@@ -645,9 +645,9 @@ public class Menu : MonoBehaviour
 				}
 				
 				img.whitePix.color = new Color(1, 1, 1, alpha014 * scoreAlpha);
-				img.whitePix.rect = new Rect(0, center_y - 360 * k - r.y, r.x, r.y);
+				img.whitePix.rect = new Rect(0, center_y - 360 * k - lineSize.y, lineSize.x, lineSize.y);
 				img.whitePix.Draw();
-				img.whitePix.rect = new Rect(0, center_y + 360 * k, r.x, r.y);
+				img.whitePix.rect = new Rect(0, center_y + 360 * k, lineSize.x, lineSize.y);
 				img.whitePix.Draw();
 			}
 		

@@ -41,7 +41,7 @@ public class MenuBgQuad : MonoBehaviour
         }
     }
 
-    public virtual IEnumerator MoveOut2()
+    public virtual IEnumerator MoveOut()
     {
         // Slides out sideways to x = ±30 on the side the quad already sits, keeping its row.
         Vector2 endPos = new Vector2(Mathf.Sign(startPos.x) * 30f, startPos.y);

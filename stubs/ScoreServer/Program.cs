@@ -1,4 +1,4 @@
-// Stand-in for the game's score server: answers the three pages src/sys.cs asks for, from memory.
+// Stand-in for the game's score server: answers the three pages src/Sys.cs asks for, from memory.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -29,11 +29,11 @@ public class Timer : MonoBehaviour{
 
 		hided = true;
 
-		Color b = tm.color; b.a = 0; tm.color = b;
-		Color bClone = tmClone.color; bClone.a = 0; tmClone.color = bClone;
+		Color color = tm.color; color.a = 0; tm.color = color;
+		Color cloneColor = tmClone.color; cloneColor.a = 0; tmClone.color = cloneColor;
 
-		Color tmpScore = tmScore.color; tmpScore.a = 0; tmScore.color = tmpScore;
-		Color tmpScoreClone = tmScoreClone.color; tmpScoreClone.a = 0; tmScoreClone.color = tmpScoreClone;
+		Color scoreColor = tmScore.color; scoreColor.a = 0; tmScore.color = scoreColor;
+		Color scoreCloneColor = tmScoreClone.color; scoreCloneColor.a = 0; tmScoreClone.color = scoreCloneColor;
 	}
 
 	public virtual void Update(){
@@ -63,17 +63,17 @@ public class Timer : MonoBehaviour{
 
 			if(!(val < 1)) flag = true;
 
-			float a = Mathf.Lerp(tmColor.a, 0, val); 
-			Color b = tm.color; b.a = a; tm.color = b;
+			float alpha = Mathf.Lerp(tmColor.a, 0, val); 
+			Color color = tm.color; color.a = alpha; tm.color = color;
 
-			float aClone = Mathf.Lerp(tmCloneColor.a, 0, val); 
-			Color bClone = tmClone.color; bClone.a = aClone; tmClone.color = bClone;
+			float cloneAlpha = Mathf.Lerp(tmCloneColor.a, 0, val); 
+			Color cloneColor = tmClone.color; cloneColor.a = cloneAlpha; tmClone.color = cloneColor;
 
-			float tmpScoreColor = Mathf.Lerp(tmScoreColor.a, 0, val); 
-			Color tmpScore = tmScore.color; tmpScore.a = tmpScoreColor; tmScore.color = tmpScore;
+			float scoreAlpha = Mathf.Lerp(tmScoreColor.a, 0, val); 
+			Color scoreColor = tmScore.color; scoreColor.a = scoreAlpha; tmScore.color = scoreColor;
 
-			float tmpScoreCloneColor = Mathf.Lerp(tmScoreCloneColor.a, 0, val); 
-			Color tmpScoreClone = tmScoreClone.color; tmpScoreClone.a = tmpScoreCloneColor; tmScoreClone.color = tmpScoreClone;
+			float scoreCloneAlpha = Mathf.Lerp(tmScoreCloneColor.a, 0, val); 
+			Color scoreCloneColor = tmScoreClone.color; scoreCloneColor.a = scoreCloneAlpha; tmScoreClone.color = scoreCloneColor;
 
 			yield return null;
 		}
@@ -93,17 +93,17 @@ public class Timer : MonoBehaviour{
 			float val = (Time.realtimeSinceStartup - timer)/time;
 			if(!(val < 1)) flag = true;
 
-			float a = Mathf.Lerp(0, tmColor.a, val); 
-			Color b = tm.color; b.a = a; tm.color = b;
+			float alpha = Mathf.Lerp(0, tmColor.a, val); 
+			Color color = tm.color; color.a = alpha; tm.color = color;
 
-			float aClone = Mathf.Lerp(0, tmCloneColor.a, val); 
-			Color bClone = tmClone.color; bClone.a = aClone; tmClone.color = bClone;
+			float cloneAlpha = Mathf.Lerp(0, tmCloneColor.a, val); 
+			Color cloneColor = tmClone.color; cloneColor.a = cloneAlpha; tmClone.color = cloneColor;
 
-			float tmpScoreColor = Mathf.Lerp(0, tmScoreColor.a, val); 
-			Color tmpScore = tmScore.color; tmpScore.a = tmpScoreColor; tmScore.color = tmpScore;
+			float scoreAlpha = Mathf.Lerp(0, tmScoreColor.a, val); 
+			Color scoreColor = tmScore.color; scoreColor.a = scoreAlpha; tmScore.color = scoreColor;
 
-			float tmpScoreCloneColor = Mathf.Lerp(0, tmScoreCloneColor.a, val); 
-			Color tmpScoreClone = tmScoreClone.color; tmpScoreClone.a = tmpScoreCloneColor; tmScoreClone.color = tmpScoreClone;
+			float scoreCloneAlpha = Mathf.Lerp(0, tmScoreCloneColor.a, val); 
+			Color scoreCloneColor = tmScoreClone.color; scoreCloneColor.a = scoreCloneAlpha; tmScoreClone.color = scoreCloneColor;
 
 			yield return null;
 		}
