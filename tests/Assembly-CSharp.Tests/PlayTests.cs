@@ -1,10 +1,10 @@
-// One test per job of the game, played through the host as a player would.
+// One test per thing the game offers, played through the host as a player would.
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using Xunit;
 
-public class JobTests
+public class PlayTests
 {
 	const string Ru = "ru_RU.UTF-8";
 

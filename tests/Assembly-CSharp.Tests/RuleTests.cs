@@ -1,4 +1,4 @@
-// The rules the jobs rest on, run in this process on the game's own classes (one class: they share
+// The rules the game rests on, run in this process on the game's own classes (one class: they share
 // the engine's static state), and the launch's range checks through the host.
 using System;
 using System.IO;
