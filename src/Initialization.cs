@@ -90,8 +90,8 @@ public class Initialization : MonoBehaviour
             string counterText = Globals.launchCounter.ToString();
             string bestScoreText = Globals.bestScore.ToString();
             string lastSendedText = Globals.lastSendedScore.ToString();
-            string nameText = Globals.playerName.ToString();
-            string hashText = Globals.regHash.ToString();
+            string nameText = Globals.playerName;
+            string hashText = Globals.regHash;
             // The hash must match the stored fields in the same order as when written: counter,
             // best, last sent, name.
             if (MD5.MD5Sum(counterText + bestScoreText + lastSendedText + nameText + "REG_SECRET_PLACEHOLDER").Equals(hashText))
