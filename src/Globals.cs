@@ -16,7 +16,7 @@ public class State
 }
 
 /// <summary>
-/// Static shared state; references here are null until assigned elsewhere, so reading them early
+/// Static shared state; references here are null until Awake assigns them, so reading them earlier
 /// throws.
 /// </summary>
 [Serializable]
