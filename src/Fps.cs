@@ -4,18 +4,13 @@ using UnityEngine;
 [Serializable]
 public class Fps : MonoBehaviour
 {
-    public float updateInterval;
+    public float updateInterval = 0.5f;
 
     private double lastInterval;
 
     private int frames;
 
     private float fps;
-
-    public Fps()
-    {
-        updateInterval = 0.5f;
-    }
 
     public virtual void Start()
     {
